@@ -173,12 +173,10 @@ public class AcCalcVariablesData
 		{
             return false;
 		}
-        // An empty category name puts the variable in the first existing category, if one exists.
         foreach (AcCalcVarCat cat in mVarCategories)
 		{
             
-			if ((sCatName.Equals("")) 
-				||(cat.mName == sCatName))
+			if (cat.mName == sCatName)
 			{
 				if (cat.mVarItems == null)
 				{

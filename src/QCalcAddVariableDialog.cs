@@ -392,9 +392,8 @@ namespace Autodesk.AutoCAD.CalculatorUI
 									//if it doesn't passes the condition then disbale the done button
 									this.buttonDone.Enabled = mErrorProvider.GetError(this.editName).Length == 0;
 									mbIsVarNameExist = false;
-									// Stops checking the current category after a match; later
-									// categories are still scanned and can clear the error again.
-									break;
+									// A match anywhere ends the check with the error shown.
+									return;
 								}
                                 else
                                 {
@@ -404,8 +403,7 @@ namespace Autodesk.AutoCAD.CalculatorUI
                                     // Clear the error message
                                     mErrorProvider.SetError(this.editName, "");
 
-                                    // Any non-matching item clears the error, so only a match that
-                                    // ends a category scan leaves the error in place.
+                                    // A non-matching item clears the error until a match is found.
                                     mbIsVarNameExist = true;
                                 }
 							}
