@@ -295,9 +295,7 @@ public class AcCalcVariablesData
 				{
 					if (v != null)
 					{
-						// Unlike the other lookups, this one lowercases the name before the
-						// resource lookup.
-						if (ResHandler.GetResStringByName(v.mName.ToLower()) == sName.ToLower()
+						if (ResHandler.GetResStringByName(v.mName).ToLower() == sName.ToLower()
 							|| v.mName.ToLower() == sName.ToLower())
 						{
 							return true;

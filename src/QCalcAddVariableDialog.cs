@@ -67,8 +67,6 @@ namespace Autodesk.AutoCAD.CalculatorUI
 		{
 			Boolean isFunction = false;
 
-			// The name field is still empty at this point, so the lookup compares stored names
-			// against an empty string.
 			if (CheckIfFunction())
 				isFunction = true;
 			else
@@ -86,6 +84,16 @@ namespace Autodesk.AutoCAD.CalculatorUI
 			// keeps the Edit button enabled.
 			checkboxIsFunction.Checked = true;
 		
+		}
+
+		/// <summary>
+		/// Releases the components container, and with it the error provider.
+		/// </summary>
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && components != null)
+				components.Dispose();
+			base.Dispose(disposing);
 		}
 
 		private void InitializeComponent()
@@ -184,7 +192,9 @@ namespace Autodesk.AutoCAD.CalculatorUI
 			buttonDone.Click +=new EventHandler(DoneButtonClicked);
 		
 			//10-12-03-bug fix:added Error provider to the dialog
-			mErrorProvider.SetError(this.editName, ResHandler.GetResStringByName("#Variable name already exists!"));			 
+			// The name field opens empty, so OK waits for a valid name.
+			mErrorProvider.SetError(this.editName, ResHandler.GetResStringByName("#Variable names cannot be null!"));
+			this.buttonDone.Enabled = false;
 
 			//10-12-03-bug fix:added visibility
 			mErrorProvider.SetIconAlignment(this.editName, ErrorIconAlignment.MiddleRight);
@@ -248,6 +258,7 @@ namespace Autodesk.AutoCAD.CalculatorUI
                 if (result != "")
                     editValue.Text = result;
             }
+            dialog.Dispose();
 		}
 
 		private void OnCancel(Object sender, EventArgs e)
@@ -281,7 +292,7 @@ namespace Autodesk.AutoCAD.CalculatorUI
 		}
 
 		/// <summary>
-		/// Scans every category and reports whether a variable with the current name has the
+		/// Scans every category and reports whether a variable with the item's name has the
 		/// function type; if the name occurs more than once, the last match wins.
 		/// </summary>
 		private Boolean CheckIfFunction()
@@ -301,7 +312,7 @@ namespace Autodesk.AutoCAD.CalculatorUI
 					{
 						for (int i = 0; i < itemList.Count; i++)
 						{
-							if (((AcCalcVarItem)((ArrayList)itemList)[i]).mName == name)
+							if (((AcCalcVarItem)((ArrayList)itemList)[i]).mName == mResVar.mName)
 							{
 								if (((AcCalcVarItem)((ArrayList)itemList)[i]).msType == AcCalcVarItem.varType.function)
 									isFunction = true;

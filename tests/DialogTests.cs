@@ -38,6 +38,8 @@ public class DialogTests
 		QCalcAddVariableDialog dialog = new QCalcAddVariableDialog(item, Given.Engine(Given.Store()));
 		ComboBox category = (ComboBox)Find(dialog, "editCategory");
 		Assert.Equal(new[] { "A", "B" }, category.Items.Cast<string>());
+		Assert.False(Find(dialog, "buttonDone").Enabled);
+		Assert.Equal("Variable names cannot be null!", ErrorOf(dialog));
 
 		DialogResult result = Run(dialog, () =>
 		{

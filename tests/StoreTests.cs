@@ -49,6 +49,7 @@ public class StoreTests
 		Assert.Equal(AcCalcVarItem.varType.double_constant, alpha.msType);
 		Assert.True(data.ChangeVarInData(Given.Var("is FUNCTION", "1")));
 		Assert.Equal("1", ((AcCalcVarItem)Category(data, "B").mVarItems[1]).msValue);
+		Assert.True(data.VariableExists("is FUNCTION"));
 		Assert.False(data.ChangeVarInData(Given.Var("gamma", "1")));
 
 		Assert.True(data.VariableExists("Beta"));
