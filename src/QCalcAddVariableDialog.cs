@@ -312,9 +312,9 @@ namespace Autodesk.AutoCAD.CalculatorUI
 					{
 						for (int i = 0; i < itemList.Count; i++)
 						{
-							if (((AcCalcVarItem)((ArrayList)itemList)[i]).mName == mResVar.mName)
+							if (((AcCalcVarItem)itemList[i]).mName == mResVar.mName)
 							{
-								if (((AcCalcVarItem)((ArrayList)itemList)[i]).msType == AcCalcVarItem.varType.function)
+								if (((AcCalcVarItem)itemList[i]).msType == AcCalcVarItem.varType.function)
 									isFunction = true;
 								else
 									isFunction = false;
@@ -348,7 +348,7 @@ namespace Autodesk.AutoCAD.CalculatorUI
 
                 // If the engine cannot supply the variable list, the previous error state and OK
                 // button state are kept.
-                if (result == false || acCalcVariablesData == null || ((AcCalcVariablesData)acCalcVariablesData).mVarCategories == null)
+                if (result == false || acCalcVariablesData == null || acCalcVariablesData.mVarCategories == null)
                     return;
 
 				string m_varName = editName.Text;
@@ -376,23 +376,20 @@ namespace Autodesk.AutoCAD.CalculatorUI
 				else if (m_varName != null)
 				{
 					AcCalcVarCat m_category;
-					for (int i = 0; i < ((AcCalcVariablesData)acCalcVariablesData).mVarCategories.Count; i++)
+					for (int i = 0; i < acCalcVariablesData.mVarCategories.Count; i++)
 					{
-						m_category = (AcCalcVarCat)((AcCalcVariablesData)acCalcVariablesData).mVarCategories[i];
+						m_category = (AcCalcVarCat)acCalcVariablesData.mVarCategories[i];
 						if ((m_category.mVarItems != null) && (m_category.mVarItems.Count > 0))
 						{
 							AcCalcVarItem m_variable;
-							AcCalcVarItem m_temp;
 							for (int j = 0; j < m_category.mVarItems.Count; j++)
 							{
 								
-								m_temp = (AcCalcVarItem)m_category.mVarItems[j];
+								m_variable = (AcCalcVarItem)m_category.mVarItems[j];
 								//For localizaed names
-								Type converter = typeof(QCalcV1App);
 								// Rebuilt for every variable inspected so that localized names can
 								// be looked up below.
-								QCalcConnect.gCalcRm = new System.Resources.ResourceManager("AcCalcUI", converter.Assembly);
-								m_variable = m_temp;
+								QCalcConnect.gCalcRm = new System.Resources.ResourceManager("AcCalcUI", typeof(QCalcV1App).Assembly);
 								// A duplicate is a case-insensitive match against either the
 								// stored name or its localized string, in any combination.
 								if (((((ResHandler.GetResStringByName(m_variable.mName) == m_varName || ResHandler.GetResStringByName(m_variable.mName.ToLower()) == m_varName || ResHandler.GetResStringByName(m_variable.mName) == m_varName.ToLower()) || (ResHandler.GetResStringByName(m_variable.mName) == m_varName.ToLower() || ResHandler.GetResStringByName(m_variable.mName.ToLower()) == m_varName.ToLower() || ResHandler.GetResStringByName(m_variable.mName) == m_varName.ToLower())) || ((ResHandler.GetResStringByName(m_variable.mName) == m_varName || ResHandler.GetResStringByName(m_variable.mName.ToLower()) == m_varName || ResHandler.GetResStringByName(m_variable.mName) == m_varName.ToLower()) || (m_variable.mName == m_varName.ToLower() || m_variable.mName.ToLower() == m_varName.ToLower() || m_variable.mName == m_varName.ToLower()))) || ((ResHandler.GetResStringByName(m_variable.mName) == m_varName || ResHandler.GetResStringByName(m_variable.mName.ToLower()) == m_varName || ResHandler.GetResStringByName(m_variable.mName) == m_varName.ToLower()) || (m_variable.mName == m_varName || m_variable.mName.ToLower() == m_varName || m_variable.mName == m_varName.ToLower()))) || (((m_variable.mName == m_varName || m_variable.mName.ToLower() == m_varName || m_variable.mName == m_varName.ToLower()) || (ResHandler.GetResStringByName(m_variable.mName.ToLower()) == m_varName.ToLower() || m_variable.mName.ToLower() == m_varName.ToLower() || ResHandler.GetResStringByName(m_variable.mName.ToLower()) == m_varName.ToLower())) || ((m_variable.mName == m_varName || m_variable.mName.ToLower() == m_varName || m_variable.mName == m_varName.ToLower()) || (m_variable.mName == m_varName.ToLower() || m_variable.mName.ToLower() == m_varName.ToLower() || m_variable.mName == m_varName.ToLower()))))
