@@ -487,12 +487,12 @@ public class AcCalcVarCat : System.IComparable
 	{
 		// Sorts by localized display name with culture-sensitive string comparison; obj must be an
 		// AcCalcVarCat or the cast throws.
-		string tmpString, tmpString2;
+		string sName, sOtherName;
 
-		tmpString = ResHandler.GetResStringByName(mName);
-		tmpString2 = ResHandler.GetResStringByName(((AcCalcVarCat)obj).mName);
+		sName = ResHandler.GetResStringByName(mName);
+		sOtherName = ResHandler.GetResStringByName(((AcCalcVarCat)obj).mName);
 
-		return tmpString.CompareTo(tmpString2);
+		return sName.CompareTo(sOtherName);
 
 	}
 }

@@ -351,12 +351,12 @@ namespace Autodesk.AutoCAD.CalculatorUI
                 if (result == false || acCalcVariablesData == null || acCalcVariablesData.mVarCategories == null)
                     return;
 
-				string m_varName = editName.Text;
+				string sVarName = editName.Text;
 
 
                 // Checked before SymbolCheck, which reads character 0 and would throw on an empty
                 // string.
-                if (m_varName.Trim().Length == 0)
+                if (sVarName.Trim().Length == 0)
                 {
                     mErrorProvider.SetError(this.editName, ResHandler.GetResStringByName("#Variable names cannot be null!"));
                     //10-12-03-bug fix:added the condition for error validation
@@ -366,33 +366,33 @@ namespace Autodesk.AutoCAD.CalculatorUI
 
 
                 //10-12-03-bug fix:check for number and invalid symbol
-                if (SymbolCheck(m_varName) == true)
+                if (SymbolCheck(sVarName) == true)
 				{
 					mErrorProvider.SetError(this.editName,ResHandler.GetResStringByName("#Symbols or numbers cannot be used while specifying variable names!"));
 					//10-12-03-bug fix:added the condition for error validation
 					this.buttonDone.Enabled = mErrorProvider.GetError(this.editName).Length == 0;
 					mbIsVarNameExist = false;
 				} 
-				else if (m_varName != null)
+				else if (sVarName != null)
 				{
-					AcCalcVarCat m_category;
+					AcCalcVarCat category;
 					for (int i = 0; i < acCalcVariablesData.mVarCategories.Count; i++)
 					{
-						m_category = (AcCalcVarCat)acCalcVariablesData.mVarCategories[i];
-						if ((m_category.mVarItems != null) && (m_category.mVarItems.Count > 0))
+						category = (AcCalcVarCat)acCalcVariablesData.mVarCategories[i];
+						if ((category.mVarItems != null) && (category.mVarItems.Count > 0))
 						{
-							AcCalcVarItem m_variable;
-							for (int j = 0; j < m_category.mVarItems.Count; j++)
+							AcCalcVarItem variable;
+							for (int j = 0; j < category.mVarItems.Count; j++)
 							{
 								
-								m_variable = (AcCalcVarItem)m_category.mVarItems[j];
+								variable = (AcCalcVarItem)category.mVarItems[j];
 								//For localizaed names
 								// Rebuilt for every variable inspected so that localized names can
 								// be looked up below.
 								QCalcConnect.gCalcRm = new System.Resources.ResourceManager("AcCalcUI", typeof(QCalcV1App).Assembly);
 								// A duplicate is a case-insensitive match against either the
 								// stored name or its localized string, in any combination.
-								if (((((ResHandler.GetResStringByName(m_variable.mName) == m_varName || ResHandler.GetResStringByName(m_variable.mName.ToLower()) == m_varName || ResHandler.GetResStringByName(m_variable.mName) == m_varName.ToLower()) || (ResHandler.GetResStringByName(m_variable.mName) == m_varName.ToLower() || ResHandler.GetResStringByName(m_variable.mName.ToLower()) == m_varName.ToLower() || ResHandler.GetResStringByName(m_variable.mName) == m_varName.ToLower())) || ((ResHandler.GetResStringByName(m_variable.mName) == m_varName || ResHandler.GetResStringByName(m_variable.mName.ToLower()) == m_varName || ResHandler.GetResStringByName(m_variable.mName) == m_varName.ToLower()) || (m_variable.mName == m_varName.ToLower() || m_variable.mName.ToLower() == m_varName.ToLower() || m_variable.mName == m_varName.ToLower()))) || ((ResHandler.GetResStringByName(m_variable.mName) == m_varName || ResHandler.GetResStringByName(m_variable.mName.ToLower()) == m_varName || ResHandler.GetResStringByName(m_variable.mName) == m_varName.ToLower()) || (m_variable.mName == m_varName || m_variable.mName.ToLower() == m_varName || m_variable.mName == m_varName.ToLower()))) || (((m_variable.mName == m_varName || m_variable.mName.ToLower() == m_varName || m_variable.mName == m_varName.ToLower()) || (ResHandler.GetResStringByName(m_variable.mName.ToLower()) == m_varName.ToLower() || m_variable.mName.ToLower() == m_varName.ToLower() || ResHandler.GetResStringByName(m_variable.mName.ToLower()) == m_varName.ToLower())) || ((m_variable.mName == m_varName || m_variable.mName.ToLower() == m_varName || m_variable.mName == m_varName.ToLower()) || (m_variable.mName == m_varName.ToLower() || m_variable.mName.ToLower() == m_varName.ToLower() || m_variable.mName == m_varName.ToLower()))))
+								if (((((ResHandler.GetResStringByName(variable.mName) == sVarName || ResHandler.GetResStringByName(variable.mName.ToLower()) == sVarName || ResHandler.GetResStringByName(variable.mName) == sVarName.ToLower()) || (ResHandler.GetResStringByName(variable.mName) == sVarName.ToLower() || ResHandler.GetResStringByName(variable.mName.ToLower()) == sVarName.ToLower() || ResHandler.GetResStringByName(variable.mName) == sVarName.ToLower())) || ((ResHandler.GetResStringByName(variable.mName) == sVarName || ResHandler.GetResStringByName(variable.mName.ToLower()) == sVarName || ResHandler.GetResStringByName(variable.mName) == sVarName.ToLower()) || (variable.mName == sVarName.ToLower() || variable.mName.ToLower() == sVarName.ToLower() || variable.mName == sVarName.ToLower()))) || ((ResHandler.GetResStringByName(variable.mName) == sVarName || ResHandler.GetResStringByName(variable.mName.ToLower()) == sVarName || ResHandler.GetResStringByName(variable.mName) == sVarName.ToLower()) || (variable.mName == sVarName || variable.mName.ToLower() == sVarName || variable.mName == sVarName.ToLower()))) || (((variable.mName == sVarName || variable.mName.ToLower() == sVarName || variable.mName == sVarName.ToLower()) || (ResHandler.GetResStringByName(variable.mName.ToLower()) == sVarName.ToLower() || variable.mName.ToLower() == sVarName.ToLower() || ResHandler.GetResStringByName(variable.mName.ToLower()) == sVarName.ToLower())) || ((variable.mName == sVarName || variable.mName.ToLower() == sVarName || variable.mName == sVarName.ToLower()) || (variable.mName == sVarName.ToLower() || variable.mName.ToLower() == sVarName.ToLower() || variable.mName == sVarName.ToLower()))))
 								{
 
 									mErrorProvider.SetError(this.editName, ResHandler.GetResStringByName("#This variable name is already defined!"));
@@ -444,17 +444,17 @@ namespace Autodesk.AutoCAD.CalculatorUI
 		/// Returns true if the name starts with a digit, contains any listed symbol or space, or is
 		/// empty; the empty case is never reached because Char.IsDigit throws first.
 		/// </summary>
-		private Boolean SymbolCheck(string m_varName)
+		private Boolean SymbolCheck(string sVarName)
 		{
-			if(Char.IsDigit(m_varName,0))
+			if(Char.IsDigit(sVarName,0))
 				return true;
-			else if(m_varName.IndexOf(" ") >= 0 || m_varName.IndexOf("-") >= 0 || 
-				m_varName.IndexOf("+") >= 0 || m_varName.IndexOf("*") >= 0 ||
-				m_varName.IndexOf("@") >= 0 || m_varName.IndexOf("#") >= 0 ||
-				m_varName.IndexOf("%") >= 0 || m_varName.IndexOf("$") >= 0 ||
-				m_varName.IndexOf("^") >= 0 || m_varName.IndexOf("&") >= 0 ||
-				m_varName.IndexOf("'") >= 0 || m_varName.IndexOf("~") >= 0 ||
-				m_varName.IndexOf("`") >= 0 || m_varName.Length == 0)
+			else if(sVarName.IndexOf(" ") >= 0 || sVarName.IndexOf("-") >= 0 || 
+				sVarName.IndexOf("+") >= 0 || sVarName.IndexOf("*") >= 0 ||
+				sVarName.IndexOf("@") >= 0 || sVarName.IndexOf("#") >= 0 ||
+				sVarName.IndexOf("%") >= 0 || sVarName.IndexOf("$") >= 0 ||
+				sVarName.IndexOf("^") >= 0 || sVarName.IndexOf("&") >= 0 ||
+				sVarName.IndexOf("'") >= 0 || sVarName.IndexOf("~") >= 0 ||
+				sVarName.IndexOf("`") >= 0 || sVarName.Length == 0)
 				return true;	
 
 			return false;
