@@ -280,7 +280,7 @@ namespace Autodesk.AutoCAD.CalculatorUI
 			mbIsFunction = checkboxIsFunction.Checked;
 			
 
-			//set values in the resVar that is foludere on the data
+			//set the values in the item passed in
 			mResVar.msValue = msValue;
 			mResVar.mName = msName;
 			mResVar.msDescription = msDescription;
